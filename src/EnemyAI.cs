@@ -61,6 +61,7 @@ public class EnemyAI : MonoBehaviour
         GameManager.Instance.CurrentObjective++;
 
         gameObject.GetComponent<TrackedObject>().DoNotTrackObject();
+        BloodHit.SetBool("Hit", false);
         // Destroy(this) removes only this component, so the Animator keeps playing the death
         // animation; isDead stops the objective count from changing twice.
         Destroy(this);
