@@ -68,7 +68,7 @@ public class MonoBehaviour : Component
 {
     internal bool started;
 
-    public void StartCoroutine(IEnumerator routine) => Engine.Run(routine);
+    public void StartCoroutine(IEnumerator routine) => Engine.Run(routine, this);
 
     internal void Call(string method, params object[] args) =>
         GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
@@ -96,7 +96,6 @@ public class GameObject : Object
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-    // Objects have no children or parents here.
     public T GetComponentInChildren<T>() => GetComponent<T>();
 
     public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects.Where(o => o.tag == tag).ToArray();
@@ -107,12 +106,11 @@ public class GameObject : Object
     public void SendMessageUpwards(string method, object value, SendMessageOptions options) => SendMessage(method, value);
 }
 
-// The player loop.
 public static class Engine
 {
     static float Time;
     internal static List<GameObject> Objects = new();
-    internal static List<(IEnumerator Body, float Due)> Routines = new();
+    internal static List<(IEnumerator Body, float Due, Component Owner)> Routines = new();
 
     public static void Reset() { Objects.Clear(); Routines.Clear(); }
 
@@ -127,12 +125,13 @@ public static class Engine
         foreach (var r in Routines.Where(r => r.Due <= Time).ToList())
         {
             Routines.Remove(r);
-            Run(r.Body);
+            Run(r.Body, r.Owner);
         }
     }
 
-    internal static void Run(IEnumerator body)
+    internal static void Run(IEnumerator body, Component owner)
     {
-        if (body.MoveNext()) Routines.Add((body, Time + ((WaitForSeconds)body.Current).Seconds));
+        if (owner.gameObject.components.Contains(owner) && body.MoveNext())
+            Routines.Add((body, Time + ((WaitForSeconds)body.Current).Seconds, owner));
     }
 }

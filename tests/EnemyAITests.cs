@@ -4,7 +4,6 @@ using Xunit;
 using static Program;
 using static Xunit.Assert;
 
-// One class: the scene is static.
 public class EnemyAITests
 {
     static bool Param(EnemyAI ai, string name) => ai.gameObject.GetComponent<Animator>().GetBool(name);
@@ -73,6 +72,7 @@ public class EnemyAITests
         guard.ReceiveDamage(new() { Damage = 100 });
         Equal(new[] { 90f, 90, 90 }, Healths(player, 3));
         True(Param(guard, "isDead"));
+        False(guard.BloodHit.GetBool("Hit"));
         False(guard.gameObject.GetComponentInChildren<SpriteRenderer>().enabled);
         False(guard.gameObject.GetComponent<TrackedObject>().Tracked);
         Equal((0, 1), (GameManager.Instance.Objectives, GameManager.Instance.CurrentObjective));
