@@ -150,9 +150,7 @@ public class EnemyAI : MonoBehaviour
         // that shot, even when spotted from farther.
         while(isShooting && !isDead)
         {
-            Quaternion rot = MuzzleParent.rotation;
-            Vector3 pos = MuzzleParent.position;
-            GameObject _flash = (GameObject) Instantiate(MuzzleFlash, pos, rot);
+            Instantiate(MuzzleFlash, MuzzleParent.position, MuzzleParent.rotation);
 
             TPSA_Utils.PlaySoundAtPosition(ShootSound, MuzzleParent.position, 0.5f, MuzzleParent, 0f);
 
