@@ -15,7 +15,7 @@ public class EnemyAI : MonoBehaviour
     public float Health;
     public float Damage;
     public float Range;
-    private Animator Enemy;
+    private Animator Animator;
     public Animator BloodHit;
     private TPSA_PlayerController Player_Health;
 
@@ -33,16 +33,16 @@ public class EnemyAI : MonoBehaviour
     {
         Player_Health = Player.GetComponent<TPSA_PlayerController>();
         Player_T = Player.transform;
-        Enemy = gameObject.GetComponent<Animator>();
+        Animator = gameObject.GetComponent<Animator>();
     }
     void Start()
     {
         if(isWalking){
 
             if(GameManager.Instance.CurrentLevel == 6){
-                Enemy.SetBool("isRunning", true);
+                Animator.SetBool("isRunning", true);
             } else {
-                Enemy.SetBool("isWalk", true);
+                Animator.SetBool("isWalk", true);
             }
         }
         
@@ -55,7 +55,7 @@ public class EnemyAI : MonoBehaviour
        if(Health <= 0 && !isDead)
        {
         gameObject.GetComponentInChildren<SpriteRenderer>().enabled = false;
-        Enemy.SetTrigger("isDead");
+        Animator.SetTrigger("isDead");
         isDead = true;
         GameManager.Instance.Objectives--;
         GameManager.Instance.CurrentObjective++;
@@ -82,7 +82,7 @@ public class EnemyAI : MonoBehaviour
 
         if(Distance > Range && !Spotted)
         {
-            Enemy.SetBool("inRange", false);
+            Animator.SetBool("inRange", false);
 
         } else {
 
@@ -94,7 +94,7 @@ public class EnemyAI : MonoBehaviour
                 Debug.Log("Chalo");
                 transform.LookAt(Player_T.position);
 
-            Enemy.SetBool("inRange", true);
+            Animator.SetBool("inRange", true);
 
             // GenerateMuzzle sets isShooting before its first yield, so the firing and alert
             // coroutines start only once.
@@ -115,8 +115,8 @@ public class EnemyAI : MonoBehaviour
         if(col.gameObject.tag == "Destination")
         {
             isWalking = false;
-            Enemy.SetBool("isWalk", false);
-            Enemy.SetBool("isRunning", false);
+            Animator.SetBool("isWalk", false);
+            Animator.SetBool("isRunning", false);
             if(GameManager.Instance.CurrentLevel == 6){
                 gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
                 GameManager.Instance.GameStatus = "Loose";
@@ -130,12 +130,12 @@ public class EnemyAI : MonoBehaviour
         if(isWalking)
         {
             walkHit = true;
-            Enemy.SetBool("isWalkHit", true);
+            Animator.SetBool("isWalkHit", true);
             StartCoroutine(ResetTrigger());
         }
         else
         {
-            Enemy.SetBool("isHit", true);
+            Animator.SetBool("isHit", true);
         }
 
         Health -= dmg.Damage;
@@ -201,8 +201,8 @@ public class EnemyAI : MonoBehaviour
     IEnumerator ResetTrigger()
     {
         yield return new WaitForSeconds(0.5f);
-        Enemy.SetBool("isHit", false);
-        Enemy.SetBool("isWalkHit", false);
+        Animator.SetBool("isHit", false);
+        Animator.SetBool("isWalkHit", false);
         yield return new WaitForSeconds(1.5f);
         Spotted = true;
     }
